@@ -141,8 +141,7 @@ public class GpUiManager : MonoBehaviour
 
         if (!isFlying && !isGamePaused)
         {
-            // Snapping to 1 near the top keeps the fill from overshooting; the text is not
-            // refreshed on this branch.
+            // Snapping to 1 near the top keeps the fill from overshooting.
             if (staminaFiller.fillAmount >= 0.99f*1)
             {
                 this.staminaFiller.fillAmount = 1.0f;
@@ -150,9 +149,9 @@ public class GpUiManager : MonoBehaviour
             else
             {
                 staminaFiller.fillAmount += staminaIncreaseAmount * Time.deltaTime;
-                StaminaText.text = ((int)(staminaFiller.fillAmount * 100)).ToString() + "%";
 
             }
+            StaminaText.text = ((int)(staminaFiller.fillAmount * 100)).ToString() + "%";
               
 
         }
@@ -554,7 +553,8 @@ public class GpUiManager : MonoBehaviour
 
     /// <summary>
     /// Shows the prompt only when RateUs is 0 and the stored count is a multiple of 4. The count
-    /// starts at 1 and goes up on every call, so the third, seventh and later completions match.
+    /// starts at 1 and is read before it goes up, so the fourth, eighth and every later fourth
+    /// completion match.
     /// </summary>
     private void ShowRateUsDialogue()
     {

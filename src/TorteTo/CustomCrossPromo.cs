@@ -1,8 +1,6 @@
 using UnityEngine;
-using DG.Tweening;
 using UnityEngine.UI;
 using System.Collections;
-using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 
 

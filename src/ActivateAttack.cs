@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ActivateAttack : MonoBehaviour
+{
+    public bool once;
+}
