@@ -28,12 +28,17 @@ public class DataMaster : MonoBehaviour
 		}
 
 
-        // Records the session start only once per process, so reloading a scene that contains this
-        // object does not restart the session timer.
+        // Records the session start and reads the saved total only once per process, so reloading a
+        // scene that contains this object neither restarts the session timer nor adds the saved
+        // total and the gap again, which would claim the reward again.
         if (!GameConstants.adjustTimer)
         {
             GameConstants.adjustTimer = true;
             GameConstants.gameStartTime = Convert.ToInt64(DateTime.Now.ToBinary().ToString());
+        }
+        else
+        {
+            return;
         }
         currentDate = System.DateTime.Now;
         // With no saved key, this defaults to now, giving a zero gap on first run.

@@ -31,12 +31,14 @@ public class HeroControllerExtension : MonoBehaviour
 
     public delegate void LandingEffect();
     public static event LandingEffect OnLandingEffect;
+    private bool healthDoubled;
     void OnEnable()
     {
 
-        // Both values double together so the normalized ratio stays unchanged.
-        if (PlayerPrefs.GetInt(MyPlayerPrefs.doubleHealth) == 1)
+        // Both values double together, once, so the normalized ratio stays unchanged.
+        if (PlayerPrefs.GetInt(MyPlayerPrefs.doubleHealth) == 1 && !healthDoubled)
         {
+            healthDoubled = true;
             healthLeft *= 2;
             totalHealth *= 2;
         }

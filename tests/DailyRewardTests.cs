@@ -32,6 +32,9 @@ public class DailyRewardTests : SceneTest
         DataMaster.OnClaimReward += () => claimed++;
         Make("DataMaster").AddComponent<DataMaster>();
         Host.Run(2f);
+        // The scene is loaded again in the same session.
+        Make("DataMaster").AddComponent<DataMaster>();
+        Host.Run(2f);
 
         Assert.Equal(claims ? 1 : 0, claimed);
         Assert.Equal(claims, Log.Contains("ConsoliAds LogScreen: Game Daily Reward Claimed \n"));

@@ -52,6 +52,7 @@ namespace TorteTo
                 {
                     Debug.Log("Error .. " + www.error);
                     haltEverything = true;
+                    Destroy(tex);
                 }
                 else
                 {
@@ -59,10 +60,14 @@ namespace TorteTo
                     if (tex != null)
                     {
                         www.LoadImageIntoTexture(tex);
-                        if (!ApplicationPackage.Equals(packages[i]))
+                        // Another instance may have added this package's icon while both downloaded.
+                        if (!ApplicationPackage.Equals(packages[i]) && !promotionalSprites.Exists(s => s._package == packages[i]))
                             promotionalSprites.Add(new CustomSprite(tex, packages[i]));
+                        else
+                            Destroy(tex);
                     }
                 }
+                www.Dispose();
             }
             Debug.Log("Promotions" + promotionalSprites.Count);
             log("Packages::" + packages.Count);
@@ -102,6 +107,7 @@ namespace TorteTo
                         StartCoroutine(makeTextures());
                     }
                 }
+                w.Dispose();
             }
             else
             {
@@ -112,7 +118,7 @@ namespace TorteTo
         /// <summary>
         /// Advances to the next icon and wraps to 0 after the last one. With an empty list the
         /// index becomes 0 and the indexer throws; the catch swallows that, so the Image keeps its
-        /// sprite.
+        /// sprite and colour.
         /// </summary>
         void verifyTextures()
         {
@@ -123,10 +129,10 @@ namespace TorteTo
                     currentPromotionIndex = -1;
                 }
                 currentPromotionIndex++;
+                GetComponent<Image>().sprite = promotionalSprites[currentPromotionIndex]._sprite;
                 // Forces full opacity so an Image that starts transparent becomes visible once the
                 // first icon arrives.
                 GetComponent<Image>().color = new Color(1, 1, 1, 1);
-                GetComponent<Image>().sprite = promotionalSprites[currentPromotionIndex]._sprite;
                 log("verifyTextures " + currentPromotionIndex + " SIZE" + promotionalSprites.Count);
             }
             catch(System.Exception e)

@@ -115,7 +115,7 @@ namespace UnityEngine
     }
 
     // The GET goes through .NET's HttpClient, which honours the http_proxy setting.
-    public class WWW
+    public class WWW : IDisposable
     {
         private readonly Task<byte[]> request;
 
@@ -152,6 +152,11 @@ namespace UnityEngine
             byte[] png = request.Result;
             tex.width = png[16] << 24 | png[17] << 16 | png[18] << 8 | png[19];
             tex.height = png[20] << 24 | png[21] << 16 | png[22] << 8 | png[23];
+        }
+
+        // The request's client is released as soon as it ends, so nothing is left to free here.
+        public void Dispose()
+        {
         }
     }
 }
