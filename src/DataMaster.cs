@@ -34,7 +34,7 @@ public class DataMaster : MonoBehaviour
         if (!GameConstants.adjustTimer)
         {
             GameConstants.adjustTimer = true;
-            GameConstants.gameStartTime = Convert.ToInt64(DateTime.Now.ToBinary().ToString());
+            GameConstants.gameStartTime = DateTime.Now.ToBinary();
         }
         else
         {
@@ -42,10 +42,7 @@ public class DataMaster : MonoBehaviour
         }
         currentDate = System.DateTime.Now;
         // With no saved key, this defaults to now, giving a zero gap on first run.
-        long temp = Convert.ToInt64(PlayerPrefs.GetString("sysString", System.DateTime.Now.ToBinary().ToString()));
-
-
-        oldDate = DateTime.FromBinary(temp);
+        oldDate = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("sysString", System.DateTime.Now.ToBinary().ToString())));
 
 
         System.TimeSpan difference = currentDate.Subtract(oldDate);
@@ -76,9 +73,7 @@ public class DataMaster : MonoBehaviour
 	void OnApplicationQuit()
 	{
         currentDate = System.DateTime.Now;
-        long temp = GameConstants.gameStartTime;
-
-        oldDate = DateTime.FromBinary(temp);
+        oldDate = DateTime.FromBinary(GameConstants.gameStartTime);
         TimeSpan difference = currentDate.Subtract(oldDate);
         GameConstants.difference += difference;
         Debug.Log(GameConstants.difference);
