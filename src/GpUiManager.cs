@@ -142,7 +142,7 @@ public class GpUiManager : MonoBehaviour
         if (!isFlying && !isGamePaused)
         {
             // Snapping to 1 near the top keeps the fill from overshooting.
-            if (staminaFiller.fillAmount >= 0.99f*1)
+            if (staminaFiller.fillAmount >= 0.99f)
             {
                 this.staminaFiller.fillAmount = 1.0f;
             }
